@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class FireballScript : MonoBehaviour {
+    public bool isEnemyShot;
+
+	public int damage = 1;
+
+    private void Start() {
+        // Delay is in seconds; removes the whole GameObject, not just this script.
+        Destroy(gameObject, 20);
+    }
+}
