@@ -74,6 +74,7 @@ public class EnemyGenerator : MonoBehaviour {
 
   public void generateText()
   {
+    if (userClickedSkip) return;
     // Created on the first text entry and reused while it exists.
     if (null == infoText)
     {
@@ -162,5 +163,6 @@ public class EnemyGenerator : MonoBehaviour {
   public void skipIntroText()
   {
     userClickedSkip = true;
+    Destroy(infoText);
   }
 }

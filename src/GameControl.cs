@@ -36,7 +36,7 @@ public class GameControl : MonoBehaviour
     /// GamePaused in levels until the countdown ends.
     /// </summary>
     public static GameState state = GameState.GamePaused;
-    public int dragonLife = 2;
+    public int dragonLife = 3;
 
     private string levelNumber = "1-1";
     private int countDownValue = 3;

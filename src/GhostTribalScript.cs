@@ -35,12 +35,12 @@ public class GhostTribalScript : MonoBehaviour
         }
         if (GameControl.instance.isGamePaused())
         {
-            // The pause reset is always overwritten by the branches below in the same frame.
+            // While paused the ghost holds still; the branches below run only while it is not.
             movement = new Vector2(0, 0);
         }
         
         //Before the break point, move at an angle
-        if(!hasStartedMovingLeft)
+        else if(!hasStartedMovingLeft)
         {
             movement = new Vector2(
                 angleSpeed.x * angleDirection.x,

@@ -43,6 +43,12 @@ public class LevelList
     public List<Level> levels;
 }
 
+[Serializable]
+public class InstructionList
+{
+    public List<Instruction> instructions;
+}
+
 public class StoryLinePlayerScript : MonoBehaviour
 {
 

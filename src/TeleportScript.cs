@@ -36,8 +36,8 @@ public class TeleportScript : MonoBehaviour
 
     IEnumerator teleport()
     {
-        // While the game is paused the loop restarts at once with no wait, so this check runs
-        // again every frame.
+        // While the game is not running the loop waits one frame, so this check runs again every
+        // frame.
         if (GameControl.instance.isGameRunning())
         {
             anim.SetTrigger(STATE_TELEPORT);
@@ -56,6 +56,7 @@ public class TeleportScript : MonoBehaviour
             yield return new WaitForSeconds(teleportFrequency);
         }
 
+        yield return null;
         StartCoroutine(teleport());
     }
 }

@@ -115,19 +115,19 @@ public class WorldMapController : MonoBehaviour {
             }
             else {
                 levelStatus.text = "Score: "+score.ToString();
-                // Each star needs a score strictly above its threshold. For example, with scoreOne
-                // at 100, a score of exactly 100 earns no star.
-                if(score > currentLevel.scoreThree) {
+                // Each star needs a score at or above its threshold, as GameControl awards it. For
+                // example, with scoreOne at 100, a score of exactly 100 earns one star.
+                if(score >= currentLevel.scoreThree) {
                     starThree.sprite = starFilled;
                     starTwo.sprite = starFilled;
                     starOne.sprite = starFilled;
                 }
-                else if(score > currentLevel.scoreTwo) {
+                else if(score >= currentLevel.scoreTwo) {
                     starThree.sprite = starUnfilled;
                     starTwo.sprite = starFilled;
                     starOne.sprite = starFilled;
                 }
-                else if(score > currentLevel.scoreOne) {
+                else if(score >= currentLevel.scoreOne) {
                     starThree.sprite = starUnfilled;
                     starTwo.sprite = starUnfilled;
                     starOne.sprite = starFilled;

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class FireballScript : MonoBehaviour {
+public class ShotScript : MonoBehaviour {
     public bool isEnemyShot;
 
 	public int damage = 1;
