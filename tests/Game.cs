@@ -22,7 +22,7 @@ static class Game
     public static void Load(string scene)
     {
         SceneManager.LoadScene(scene);
-        StandIn.Step(1 / 60f);
+        StandIn.Step(2 / 60f);
     }
 
     /// <summary>A level of the general scene, from the menu, with the countdown over unless told.</summary>
