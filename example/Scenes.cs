@@ -18,11 +18,11 @@ public static class Scenes
     {
         StandIn.Scene("Scenes/Menu", Menu);
         StandIn.Scene("Scenes/World_Select", WorldSelect);
-        StandIn.Scene("Scenes/OpeningScene", () => Opening(typeof(OpeningSceneControl), typeof(StoryLinePlayerScript), "", "Princess", "SpeedoKing", "Dragon", "KnightSpearRunner", "Cage"));
-        StandIn.Scene("Scenes/OpeningScene_world2", () => Opening(typeof(OpeningSceneWorldTwo), typeof(StoryLinePlayerScriptWorldTwo), "WiseTree", "Dragon"));
-        StandIn.Scene("Scenes/OpeningScene_world3", () => Opening(typeof(OpeningSceneWorldThree), typeof(StoryLinePlayerScriptWorldThree), "Wizard", "Dragon"));
-        StandIn.Scene("Scenes/OpeningScene_world4", () => Opening(typeof(OpeningSceneWorldFour), typeof(StoryLinePlayerScriptWorldFour), "Shaman", "Dragon"));
-        StandIn.Scene("Scenes/OpeningScene_world5", () => Opening(typeof(OpeningSceneWorldFive), typeof(StoryLinePlayerScriptWorldFive), "King", "Dragon", "KnightSpear", "KnightSpear (1)"));
+        StandIn.Scene("Scenes/OpeningScene", () => Opening(typeof(OpeningSceneControl), typeof(StoryLinePlayerScript), false, "Princess", "SpeedoKing", "Dragon", "KnightSpearRunner", "Cage"));
+        StandIn.Scene("Scenes/OpeningScene_world2", () => Opening(typeof(OpeningSceneWorldTwo), typeof(StoryLinePlayerScriptWorldTwo), true, "WiseTree", "Dragon"));
+        StandIn.Scene("Scenes/OpeningScene_world3", () => Opening(typeof(OpeningSceneWorldThree), typeof(StoryLinePlayerScriptWorldThree), true, "Wizard", "Dragon"));
+        StandIn.Scene("Scenes/OpeningScene_world4", () => Opening(typeof(OpeningSceneWorldFour), typeof(StoryLinePlayerScriptWorldFour), true, "Shaman", "Dragon"));
+        StandIn.Scene("Scenes/OpeningScene_world5", () => Opening(typeof(OpeningSceneWorldFive), typeof(StoryLinePlayerScriptWorldFive), true, "King", "Dragon", "KnightSpear", "KnightSpear (1)"));
         StandIn.Scene("Scenes/level_general", () => Level(typeof(EnemyGenerator)));
         StandIn.Scene("Scenes/level_endless", () => Level(typeof(EnemyPool)));
         StandIn.Scene("Scenes/Ad", () => new GameObject("AdManager", typeof(AdManager)));
@@ -131,8 +131,8 @@ public static class Scenes
         new GameObject("WorldMap", typeof(AudioSource), typeof(WorldMapController));
     }
 
-    /// <summary>An opening scene: its characters, the dialogue, then the controller. The walker starts right of the screen.</summary>
-    static void Opening(Type controller, Type storyLine, string walker, params string[] characters)
+    /// <summary>An opening scene: its characters, the dialogue, then the controller. A walker, listed first, starts right of the screen.</summary>
+    static void Opening(Type controller, Type storyLine, bool walker, params string[] characters)
     {
         new GameObject("Main Camera", typeof(Camera));
         GameObject canvas = Ui("Canvas", null);
@@ -142,7 +142,7 @@ public static class Scenes
         {
             GameObject character = new GameObject(characters[i], typeof(Animator), typeof(Rigidbody2D), typeof(SpriteRenderer), storyLine);
             character.GetComponent<Rigidbody2D>().gravityScale = 0;
-            character.transform.position = new Vector3(characters[i] == walker ? 10 : -6 + 3 * i, -2, 0);
+            character.transform.position = new Vector3(i == 0 && walker ? 10 : -6 + 3 * i, -2, 0);
         }
         GameObject control = new GameObject(controller.Name, typeof(AudioSource), controller);
         controller.GetField("imageHead").SetValue(control.GetComponent(controller), head);
