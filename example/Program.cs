@@ -114,8 +114,8 @@ public static class Program
             Text text = o.GetComponent<Text>();
             TMP_Text textPro = o.GetComponent<TMP_Text>();
             Sprite sprite = o.GetComponent<Image>()?.sprite ?? o.GetComponent<SpriteRenderer>()?.sprite;
-            string what = text ? " \"" + text.text + "\""
-                : textPro ? " \"" + textPro.text + "\" (" + Math.Min(textPro.maxVisibleCharacters, textPro.text.Length) + " visible)"
+            string what = text && text.enabled ? " \"" + text.text + "\""
+                : textPro && textPro.enabled ? " \"" + textPro.text + "\" (" + Math.Min(textPro.maxVisibleCharacters, textPro.text.Length) + " visible)"
                 : sprite ? " [" + sprite.name + "]" : "";
             Console.WriteLine("  " + o.name + what);
         }
