@@ -36,7 +36,7 @@ namespace UnityEngine
             foreach (JsonProperty p in JsonDocument.Parse(File.ReadAllText(file)).RootElement.EnumerateObject())
             {
                 string raw = p.Value.GetRawText();
-                values[p.Name] = raw.Contains('.') || raw.Contains('e') ? p.Value.GetSingle() : p.Value.GetInt32();
+                values[p.Name] = raw.Contains('.') || raw.Contains('e') ? (object)p.Value.GetSingle() : p.Value.GetInt32();
             }
         }
     }
