@@ -21,10 +21,6 @@ public class BossTests
         return shot;
     }
 
-    static int Count(string name) => StandIn.Objects.Count(o => o.name == name);
-
-    static bool State(GameObject o, string state) => o.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName(state);
-
     static int Wins() => Answers.events.Count(e => e.StartsWith("LevelEnd") && e.EndsWith("success True"));
 
     /// <summary>Shots at the boss until it dies; the won menu opens once, after the delay.</summary>
@@ -32,7 +28,7 @@ public class BossTests
     {
         boss.GetComponent<EnemyClass>().hp = 1;
         StandIn.Contact(boss, Shot());
-        Assert.True(State(boss, "Die"));
+        Assert.True(Game.State(boss, "Die"));
         StandIn.Contact(boss, Shot());
         StandIn.Step(delay - 0.1f);
         Assert.Null(GameObject.Find("world_menu"));
@@ -54,17 +50,17 @@ public class BossTests
         GameObject early = Shot();
         StandIn.Contact(tree, early);
         Assert.Equal(16, pine.hp);
-        int bats = Count("Bat(Clone)");
+        int bats = Game.Count("Bat(Clone)");
         StandIn.Step(13.2f);
-        Assert.Equal(bats + 5, Count("Bat(Clone)"));
+        Assert.Equal(bats + 5, Game.Count("Bat(Clone)"));
         StandIn.Contact(tree, Shot());
         Assert.Equal(16, pine.hp);
         StandIn.Step(4f);
-        Assert.Equal(bats + 10, Count("Bat(Clone)"));
+        Assert.Equal(bats + 10, Game.Count("Bat(Clone)"));
         StandIn.Contact(tree, Shot());
         Assert.Equal(15, pine.hp);
         Assert.Equal(50, GameControl.instance.getTotalScore());
-        Assert.True(State(tree, "Hit"));
+        Assert.True(Game.State(tree, "Hit"));
         Defeat(tree, 3);
         Assert.Equal(1, PlayerPrefs.GetInt("level_open_3-1"));
     }
@@ -81,9 +77,9 @@ public class BossTests
             StandIn.Contact(tree, Shot());
             Assert.Equal(sprite, tree.GetComponent<SpriteRenderer>().sprite.name);
         }
-        int tucans = Count("Tucan(Clone)");
+        int tucans = Game.Count("Tucan(Clone)");
         StandIn.Step(5f);
-        Assert.Equal(tucans + 3, Count("Tucan(Clone)"));
+        Assert.Equal(tucans + 3, Game.Count("Tucan(Clone)"));
     }
 
     [Fact]
@@ -107,9 +103,9 @@ public class BossTests
         Assert.Equal(13, boss.hp);
         boss.hp = 7;
         StandIn.Step(3f);
-        Assert.Equal(7, Count("WizardIceSpear(Clone)"));
+        Assert.Equal(7, Game.Count("WizardIceSpear(Clone)"));
         StandIn.Step(1.4f);
-        Assert.Equal(10, Count("WizardIceSpear(Clone)"));
+        Assert.Equal(10, Game.Count("WizardIceSpear(Clone)"));
         StandIn.Step(1.4f);
         Defeat(wizard, 3);
     }
@@ -120,13 +116,13 @@ public class BossTests
         GameObject shaman = Bring("4-1", "Shaman", 8);
         ShamanBoss boss = shaman.GetComponent<ShamanBoss>();
         Assert.Equal(-2.25f, shaman.transform.position.y);
-        int ghosts = Count("HulaGhost(Clone)");
+        int ghosts = Game.Count("HulaGhost(Clone)");
         StandIn.Step(18.1f);
-        Assert.Equal(ghosts + 3, Count("HulaGhost(Clone)"));
+        Assert.Equal(ghosts + 3, Game.Count("HulaGhost(Clone)"));
         StandIn.Contact(shaman, Shot());
         Assert.Equal(10, boss.hp);
         StandIn.Step(4f);
-        Assert.Equal(ghosts + 6, Count("HulaGhost(Clone)"));
+        Assert.Equal(ghosts + 6, Game.Count("HulaGhost(Clone)"));
         StandIn.Contact(shaman, Shot());
         Assert.Equal(9, boss.hp);
         StandIn.Step(2f);
@@ -136,7 +132,7 @@ public class BossTests
         Assert.NotNull(GameObject.Find("Tucan(Clone)"));
         boss.hp = 5;
         StandIn.Step(2f);
-        Assert.Equal(3, Count("GhostTribalStraight(Clone)"));
+        Assert.Equal(3, Game.Count("GhostTribalStraight(Clone)"));
         StandIn.Step(3.2f);
         Defeat(shaman, 3);
     }
@@ -150,9 +146,9 @@ public class BossTests
         Assert.Equal(0f, volcanator.GetComponent<Rigidbody2D>().velocity.x);
         Assert.InRange(Camera.main.WorldToScreenPoint(volcanator.transform.position).x, 0.78f * 1920, 0.8f * 1920);
         StandIn.Step(22f);
-        Assert.Equal(0, Count("Comet(Clone)"));
+        Assert.Equal(0, Game.Count("Comet(Clone)"));
         StandIn.Step(1.5f);
-        Assert.Equal(1, Count("Comet(Clone)"));
+        Assert.Equal(1, Game.Count("Comet(Clone)"));
         StandIn.Contact(volcanator, Shot());
         Assert.Equal(4, boss.hp);
         for (int hp = 3; hp >= 0; hp--)
@@ -162,9 +158,9 @@ public class BossTests
         }
         Assert.Equal(4 * 50, GameControl.instance.getTotalScore());
         StandIn.Step(8f);
-        Assert.Equal(1 + 4, Count("Comet(Clone)"));
+        Assert.Equal(1 + 4, Game.Count("Comet(Clone)"));
         StandIn.Contact(volcanator, Object.Instantiate(Resources.Load("Comet") as GameObject));
-        Assert.True(State(volcanator, "Die"));
+        Assert.True(Game.State(volcanator, "Die"));
         Assert.Equal(4 * 50 + 100, GameControl.instance.getTotalScore());
         StandIn.Step(3.9f);
         Assert.Null(GameObject.Find("world_menu"));
@@ -185,10 +181,10 @@ public class BossTests
         StandIn.Contact(king, Shot());
         Assert.Equal(10, boss.hp);
         StandIn.Step(19.6f);
-        Assert.Equal(1, Count("WizardEndingBoss(Clone)"));
+        Assert.Equal(1, Game.Count("WizardEndingBoss(Clone)"));
         Assert.False(king.GetComponent<BoxCollider2D>().enabled);
         StandIn.Step(6f);
-        Assert.Equal(2, Count("WizardEndingBoss(Clone)"));
+        Assert.Equal(2, Game.Count("WizardEndingBoss(Clone)"));
         StandIn.Contact(king, Shot());
         Assert.Equal(9, boss.hp);
         StandIn.Step(3f);
@@ -207,7 +203,7 @@ public class BossTests
         Assert.Equal(-5f, king.GetComponent<Rigidbody2D>().velocity.x);
         StandIn.Step(5f);
         Assert.Equal(0f, king.GetComponent<Rigidbody2D>().velocity.x);
-        Assert.True(State(king, "scare"));
+        Assert.True(Game.State(king, "scare"));
         StandIn.Step(0.7f);
         Assert.Equal(5f, king.GetComponent<Rigidbody2D>().velocity.x);
         Assert.Equal(6f, dragon.velocity.x);

@@ -21,8 +21,6 @@ public class EnemyTests
         return shot;
     }
 
-    static bool State(GameObject o, string state) => o.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName(state);
-
     [Fact]
     public void AGeneralEnemyMovesShootsStopsAndDiesForAHundredAndAKill()
     {
@@ -33,7 +31,7 @@ public class EnemyTests
         StandIn.Step(2f);
         GameObject spear = GameObject.Find("Spear(Clone)");
         Assert.True(spear.GetComponent<ShotScript>().isEnemyShot);
-        Assert.True(State(knight, "Shoot"));
+        Assert.True(Game.State(knight, "Shoot"));
         StandIn.Step(0.5f);
         Assert.Equal(0f, body.velocity.x);
         Assert.True(spear.GetComponent<Rigidbody2D>().velocity.x < 0);
@@ -42,7 +40,7 @@ public class EnemyTests
         StandIn.Contact(knight, Shot(false));
         Assert.Equal(100, GameControl.instance.getTotalScore());
         Assert.Equal(1, GameControl.instance.getNumEnemiesKilled());
-        Assert.True(State(knight, "Die"));
+        Assert.True(Game.State(knight, "Die"));
         StandIn.Step(0.5f);
         Assert.Equal(0f, body.velocity.x);
         StandIn.Step(0.6f);
@@ -125,9 +123,9 @@ public class EnemyTests
         Assert.Equal(-3f, body.velocity.x);
         StandIn.Contact(amazon, Shot(true));
         StandIn.Contact(amazon, Shot(false));
-        Assert.False(State(amazon, "Die"));
+        Assert.False(Game.State(amazon, "Die"));
         StandIn.Contact(amazon, Shot(false));
-        Assert.True(State(amazon, "Die"));
+        Assert.True(Game.State(amazon, "Die"));
         StandIn.Step(1.1f);
         Assert.False(amazon);
     }
@@ -184,7 +182,7 @@ public class EnemyTests
         Assert.Equal(100, GameControl.instance.getTotalScore());
         Assert.Equal(Vector2.zero, comet.GetComponent<Rigidbody2D>().velocity);
         StandIn.Contact(comet, GameObject.Find("Ground"));
-        Assert.True(State(comet, "Explode"));
+        Assert.True(Game.State(comet, "Explode"));
         StandIn.Step(1.1f);
         Assert.True(comet);
         StandIn.Step(0.2f);
@@ -215,7 +213,7 @@ public class EnemyTests
             Assert.True(crate.GetComponent<BoxCollider2D>().enabled);
             GameObject shot = Shot(false);
             StandIn.Contact(crate, shot);
-            Assert.True(State(crate, stage), stage);
+            Assert.True(Game.State(crate, stage), stage);
             StandIn.Step(1 / 60f);
             Assert.False(shot);
         }

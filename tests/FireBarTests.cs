@@ -10,12 +10,6 @@ public class FireBarTests
         Game.Level("2-1", savedPrefs: () => { foreach (string level in levels) PlayerPrefs.SetInt("level_open_" + level, 1); });
     }
 
-    static void Tap(float x = 480, float y = 540)
-    {
-        StandIn.Tap(x, y);
-        StandIn.Step(1 / 60f);
-    }
-
     static string Icon() => Game.Get<Image>("fireIcon").sprite.name;
 
     static float Fill() => Game.Get<Image>("fireBarContent").fillAmount;
@@ -26,19 +20,17 @@ public class FireBarTests
         StandIn.Step(1 / 60f);
     }
 
-    static int Count(string name) => StandIn.Objects.Count(o => o.name == name);
-
     [Fact]
     public void ABottomRightTapCyclesTheSpecialsOfTheOpenedWorlds()
     {
         Open("2-1", "3-1", "4-1", "5-1");
         Assert.Equal("Specials/dragonfire_big", Icon());
-        Tap(1800, 700);
-        Tap(500, 200);
+        Game.Tap(1800, 700);
+        Game.Tap(500, 200);
         Assert.Equal("Specials/dragonfire_big", Icon());
         foreach (string icon in new[] { "fireball_x3", "icon_icespear", "armour", "dragonfire_big" })
         {
-            Tap(1800, 200);
+            Game.Tap(1800, 200);
             Assert.Equal("Specials/" + icon, Icon());
         }
     }
@@ -47,7 +39,7 @@ public class FireBarTests
     public void OneSpecialDoesNotCycleAndDebugModeOffersThree()
     {
         Open("2-1");
-        Tap(1800, 200);
+        Game.Tap(1800, 200);
         Assert.Equal("Specials/dragonfire_big", Icon());
         Game.Start();
         typeof(GameManager).GetField("DEBUGMODEON", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(GameManager.instance, true);
@@ -56,7 +48,7 @@ public class FireBarTests
         StandIn.Step(3.05f);
         foreach (string icon in new[] { "fireball_x3", "icon_icespear", "dragonfire_big" })
         {
-            Tap(1800, 200);
+            Game.Tap(1800, 200);
             Assert.Equal("Specials/" + icon, Icon());
         }
     }
@@ -79,22 +71,22 @@ public class FireBarTests
     {
         Open("2-1", "3-1");
         Charge(10);
-        Tap(1800, 200);
+        Game.Tap(1800, 200);
         Game.Get<BarScript>("fireBar").activateWeapon();
         StandIn.Step(0.6f);
-        Tap();
-        Assert.Equal(1, Count("FireballUpwards(Clone)"));
+        Game.Tap();
+        Assert.Equal(1, Game.Count("FireballUpwards(Clone)"));
         StandIn.Contact(Game.Find("Dragon"), Object.Instantiate(Resources.Load("Spear") as GameObject));
         StandIn.Step(1 / 60f);
         Assert.InRange(Fill(), 0.85f, 0.96f);
         StandIn.Step(12f);
-        Tap();
-        Assert.Equal(2, Count("FireballUpwards(Clone)"));
+        Game.Tap();
+        Assert.Equal(2, Game.Count("FireballUpwards(Clone)"));
         StandIn.Step(3f);
         Assert.InRange(Fill(), 0f, 0.011f);
-        int fireballs = Count("Fireball(Clone)");
-        Tap();
-        Assert.Equal(fireballs + 1, Count("Fireball(Clone)"));
+        int fireballs = Game.Count("Fireball(Clone)");
+        Game.Tap();
+        Assert.Equal(fireballs + 1, Game.Count("Fireball(Clone)"));
         Charge(1);
         Assert.InRange(Fill(), 0.1f, 0.111f);
     }
@@ -107,15 +99,15 @@ public class FireBarTests
         Game.Get<BarScript>("fireBar").activateWeapon();
         Assert.NotNull(Game.Find("Shield"));
         StandIn.Step(0.6f);
-        int fireballs = Count("Fireball(Clone)");
-        Tap();
-        Assert.Equal(fireballs, Count("Fireball(Clone)"));
+        int fireballs = Game.Count("Fireball(Clone)");
+        Game.Tap();
+        Assert.Equal(fireballs, Game.Count("Fireball(Clone)"));
         Assert.Equal(1000, GameControl.instance.getTotalScore());
         StandIn.Contact(Game.Find("Dragon"), Object.Instantiate(Resources.Load("Tucan") as GameObject));
         Assert.Equal(3, GameControl.instance.dragonLife);
         StandIn.Step(5.5f);
         Assert.Null(Game.Find("Shield"));
-        Tap();
-        Assert.Equal(fireballs + 1, Count("Fireball(Clone)"));
+        Game.Tap();
+        Assert.Equal(fireballs + 1, Game.Count("Fireball(Clone)"));
     }
 }

@@ -37,4 +37,15 @@ static class Game
     public static GameObject Find(string name) => GameObject.Find(name);
     public static T Get<T>(string name) => GameObject.Find(name).GetComponent<T>();
     public static string Text(string name) => Get<UnityEngine.UI.Text>(name).text;
+
+    public static int Count(string name) => System.Linq.Enumerable.Count(StandIn.Objects, o => o.name == name);
+
+    public static bool State(GameObject o, string state) => o.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName(state);
+
+    /// <summary>One touch, then one frame.</summary>
+    public static void Tap(float x = 480, float y = 540)
+    {
+        StandIn.Tap(x, y);
+        StandIn.Step(1 / 60f);
+    }
 }

@@ -7,14 +7,6 @@ using Xunit;
 
 public class LevelTests
 {
-    static void Tap()
-    {
-        StandIn.Tap(480, 540);
-        StandIn.Step(1 / 60f);
-    }
-
-    static int Count(string name) => StandIn.Objects.Count(o => o.name == name);
-
     static GameObject Spawn(string prefab)
     {
         GameObject spawned = Object.Instantiate(Resources.Load(prefab) as GameObject);
@@ -79,7 +71,7 @@ public class LevelTests
         Assert.True(dragon.position.y < 0);
         float x = dragon.position.x;
         StandIn.Step(2.1f);
-        Tap();
+        Game.Tap();
         Assert.True(dragon.velocity.y > 0);
         Assert.Equal(x, dragon.position.x);
     }
@@ -88,8 +80,8 @@ public class LevelTests
     public void OnFlightOnlyLevelsATapScoresInsteadOfFiring()
     {
         Game.Level("1-1");
-        Tap();
-        Assert.Equal(0, Count("Fireball(Clone)"));
+        Game.Tap();
+        Assert.Equal(0, Game.Count("Fireball(Clone)"));
         Assert.Equal("Score: 50", Game.Text("ScoreText"));
         Assert.Equal("+50", Game.Text("FadingScore(Clone)"));
     }
@@ -100,10 +92,10 @@ public class LevelTests
         Game.Level("1-3");
         for (int i = 0; i < 7; i++)
         {
-            Tap();
+            Game.Tap();
             StandIn.Step(0.6f);
         }
-        Assert.Equal(3, Count("Fireball(Clone)"));
+        Assert.Equal(3, Game.Count("Fireball(Clone)"));
         Assert.Equal(4 * 50, GameControl.instance.getTotalScore());
     }
 
@@ -111,12 +103,12 @@ public class LevelTests
     public void LaterLevelsFireOnEveryTapButNotTwiceInOneAttack()
     {
         Game.Level("2-1");
-        Tap();
-        Tap();
-        Assert.Equal(1, Count("Fireball(Clone)"));
+        Game.Tap();
+        Game.Tap();
+        Assert.Equal(1, Game.Count("Fireball(Clone)"));
         StandIn.Step(0.6f);
-        Tap();
-        Assert.Equal(2, Count("Fireball(Clone)"));
+        Game.Tap();
+        Assert.Equal(2, Game.Count("Fireball(Clone)"));
         Assert.Equal(0, GameControl.instance.getTotalScore());
         GameObject shot = Game.Find("Fireball(Clone)");
         float x = shot.transform.position.x;
@@ -156,7 +148,7 @@ public class LevelTests
         Assert.InRange(red.alpha, 0.7f, 0.8f);
         StandIn.Step(0.5f);
         Assert.Equal(0f, red.alpha);
-        Assert.Equal(0, Count("Tucan(Clone)"));
+        Assert.Equal(0, Game.Count("Tucan(Clone)"));
         Hit("Dragon", Spawn("Spear"));
         Assert.Null(Game.Find("heart2"));
         Hit("Dragon", Spawn("Moose"));
@@ -178,7 +170,7 @@ public class LevelTests
         Game.Level("1-1");
         Game.Get<Dragon>("Dragon").setInvincible(true);
         Hit("Dragon", Spawn("Tucan"));
-        Assert.Equal(0, Count("Tucan(Clone)"));
+        Assert.Equal(0, Game.Count("Tucan(Clone)"));
         Game.Get<Dragon>("Dragon").setInvincible(false);
         GameControl.instance.setGamePaused();
         Hit("Dragon", Spawn("Tucan"));
@@ -221,7 +213,7 @@ public class LevelTests
     public void WinningSavesStarsScoreAndTheNextLevelThenFillsStarsOneByOne()
     {
         Game.Level("1-1", savedPrefs: () => PlayerPrefs.SetInt("total_stars", 4));
-        for (int i = 0; i < 12; i++) Tap();
+        for (int i = 0; i < 12; i++) Game.Tap();
         Hit("Dragon", Game.Find("Ground"));
         Hit("Dragon", Spawn("End"));
         Assert.True(GameControl.instance.isGamePaused());

@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace TMPro
 {
-    public enum TextAlignmentOptions { Top, Center }
+    public enum TextAlignmentOptions { Top }
 
     public class TMP_TextInfo
     {
