@@ -236,11 +236,7 @@ namespace UnityEngine
             tapNow = tap != null;
             if (tapNow) Input.mousePosition = tap.Value;
             tap = null;
-            foreach (Behaviour b in Live().Where(b => !b.started))
-            {
-                b.started = true;
-                Send(b, "Start");
-            }
+            StartAll();
             foreach (Behaviour b in Live()) if (b.isActiveAndEnabled) Send(b, "FixedUpdate");
             foreach (Rigidbody2D body in objects.Where(o => !o.destroyed && o.activeInHierarchy).SelectMany(o => o.components.OfType<Rigidbody2D>()).ToList())
             {
@@ -263,6 +259,15 @@ namespace UnityEngine
             }
         }
 
+        static void StartAll()
+        {
+            foreach (Behaviour b in Live().Where(b => !b.started))
+            {
+                b.started = true;
+                Send(b, "Start");
+            }
+        }
+
         static void Destructions()
         {
             foreach (var d in destructions.Where(d => d.due <= time + 1e-6).ToList())
@@ -277,6 +282,7 @@ namespace UnityEngine
         {
             Collider2D ca = a ? a.GetComponent<Collider2D>() : null, cb = b ? b.GetComponent<Collider2D>() : null;
             if (!ca || !cb || !ca.enabled || !cb.enabled) return;
+            StartAll();
             bool trigger = ca.isTrigger || cb.isTrigger;
             foreach (var (self, other, otherCollider) in new[] { (a, b, cb), (b, a, ca) })
             {
