@@ -53,7 +53,6 @@ namespace UnityEngine
         }
 
         public GameObject gameObject => this;
-        public bool activeSelf => activeSelfValue;
         public bool active { get => activeSelfValue; set => SetActive(value); }
         public bool activeInHierarchy => activeSelfValue && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
