@@ -70,6 +70,15 @@ public class AdManager : MonoBehaviour
     }
   }
 
+  // The ad goes with the scene that holds it, so no late event reaches this destroyed component.
+  void OnDestroy()
+  {
+    if (interstitial != null)
+    {
+      interstitial.Destroy();
+    }
+  }
+
   #region IntersitialAd callback handlers
   public void HandleOnAdLoaded(object sender, System.EventArgs args)
   {

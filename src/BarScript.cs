@@ -137,10 +137,9 @@ public class BarScript : MonoBehaviour
 
     public void activateWeapon()
     {
-        if (!weaponActivatedBool)
+        // With no move unlocked there is nothing to activate.
+        if (!weaponActivatedBool && movesArray.Count > 0)
         {
-            // Assumes at least one move is unlocked; with an empty list this index is out of
-            // range.
             if (movesArray[moveIndex].getSpecialPrefab().Equals(Dragon.INVINCIBLE))
             {
                 dragon.setInvincible(true);

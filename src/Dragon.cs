@@ -213,13 +213,13 @@ public class Dragon : MonoBehaviour
         else if (item) {
             item.destroyBoxCollider();
         }
+        else if (endCollider) {
+            GameControl.instance.displayDragonWonMenu();
+        }
         else if (isFlying && !isDragonWalking && !isInvincible) {
             isFlying = false;
             isDragonWalking = true;
             anim.SetTrigger(STATE_WALK);
-        }
-        else if (endCollider) {
-            GameControl.instance.displayDragonWonMenu();
         }
     }
 

@@ -98,7 +98,7 @@ public class OpeningSceneControl : MonoBehaviour
             // portrait.
             if (this.instructionList.instructions[this.counter].whoSaidIt.Equals("King"))
             {
-                audioSource.PlayOneShot(kingAudioClip, GameManager.instance.getSoundLevel());
+                audioSource.PlayOneShot(kingAudioClip);
                 this.imageHead.sprite = Resources.Load<Sprite>("Heads/head_king");
             }
             else if (this.instructionList.instructions[this.counter].whoSaidIt.Equals("Princess"))

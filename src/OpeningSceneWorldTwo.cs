@@ -96,11 +96,11 @@ public class OpeningSceneWorldTwo : MonoBehaviour
             if(instructionList.instructions[counter].whoSaidIt.Equals("Tree")) {
                 // Each spoken line plays a sound for its speaker, scaled by the current saved
                 // volume.
-                audioSource.PlayOneShot (treeAudioClip, GameManager.instance.getSoundLevel());
+                audioSource.PlayOneShot (treeAudioClip);
                 imageHead.sprite = Resources.Load<Sprite>("Heads/head_tree");
             }
             else if(instructionList.instructions[counter].whoSaidIt.Equals("Dragon")) {
-                audioSource.PlayOneShot (dragonAudioClip, GameManager.instance.getSoundLevel());
+                audioSource.PlayOneShot (dragonAudioClip);
                 imageHead.sprite = Resources.Load<Sprite>("Heads/head_dragon");
             }
             

@@ -27,6 +27,7 @@ public class PineBoss : EnemyClass
         anim = GetComponent<Animator>();
         rb2d = GetComponent<Rigidbody2D>();
         audioSource = GetComponent<AudioSource>();
+        boxCollider = GetComponent<BoxCollider2D>();
         //Calculate the sprite position in the field in aceptance area
         heightOfScreen = Camera.main.orthographicSize;
         widthOfScreen = heightOfScreen * 2 * Screen.width / Screen.height;
@@ -125,7 +126,7 @@ public class PineBoss : EnemyClass
                 {
                     //Bullet connected and we cut down the tree
                     anim.SetTrigger(STATE_DIE);
-                    // boxCollider is never assigned in this class, so no collider is removed here.
+                    // Removing the collider keeps later shots from hitting the fallen tree.
                     Destroy(boxCollider);
                     if (null != dieClip)
                     {

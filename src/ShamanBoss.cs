@@ -37,6 +37,7 @@ public class ShamanBoss : EnemyClass
         anim = GetComponent<Animator>();
         rb2d = GetComponent<Rigidbody2D>();
         audioSource = GetComponent<AudioSource>();
+        boxCollider = GetComponent<BoxCollider2D>();
         heightOfScreen = Camera.main.orthographicSize;
         // Orthographic size is half the view height, so the full world width is 2 * size * aspect;
         // e.g. size 5 at 1920x1080 gives about 17.8 units.
@@ -185,8 +186,7 @@ public class ShamanBoss : EnemyClass
                 if (hp <= 0)
                 {
                     anim.SetTrigger(STATE_DIE);
-                    // boxCollider is never assigned in this class, so nothing is removed here;
-                    // further hits are stopped by isDead and by the attack loop ending.
+                    // Removing the collider keeps later shots from hitting the fallen boss.
                     Destroy(boxCollider);
 
                     ////play death sound effect

@@ -117,7 +117,7 @@ public class Volcanator : EnemyClass
     void OnCollisionEnter2D(Collision2D otherCollider)
     {
         CometScipt comet = otherCollider.gameObject.GetComponent<CometScipt>();
-        if (comet != null)
+        if (comet != null && !isDead)
         {
             // The comet stays for 1.1 seconds so its impact can be seen before it is removed.
             Destroy(comet.gameObject, 1.1f);

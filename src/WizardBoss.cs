@@ -37,6 +37,7 @@ public class WizardBoss : EnemyClass
         anim = GetComponent<Animator>();
         rb2d = GetComponent<Rigidbody2D>();
         audioSource = GetComponent<AudioSource>();
+        boxCollider = GetComponent<BoxCollider2D>();
         heightOfScreen = Camera.main.orthographicSize;
         // Full world width from half-height and aspect; e.g. size 5 at 16:9 gives about 17.8
         // units.
@@ -169,8 +170,7 @@ public class WizardBoss : EnemyClass
                 if (hp <= 0)
                 {
                     anim.SetTrigger(STATE_DIE);
-                    // boxCollider is never assigned here, so this removes nothing; isDead is what
-                    // stops repeated deaths.
+                    // Removing the collider keeps later shots from hitting the fallen boss.
                     Destroy(boxCollider);
 
                     ////play death sound effect

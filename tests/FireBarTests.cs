@@ -36,8 +36,12 @@ public class FireBarTests
     }
 
     [Fact]
-    public void OneSpecialDoesNotCycleAndDebugModeOffersThree()
+    public void NoSpecialActivatesNothingOneDoesNotCycleAndDebugModeOffersThree()
     {
+        Open();
+        Charge(10);
+        Game.Get<BarScript>("fireBar").activateWeapon();
+        Assert.Equal(1f, Fill(), 3);
         Open("2-1");
         Game.Tap(1800, 200);
         Assert.Equal("Specials/dragonfire_big", Icon());

@@ -195,17 +195,16 @@ public class LevelTests
     }
 
     [Fact]
-    public void LandingWalksAndTouchingACrateDisablesItsCollider()
+    public void LandingWalksTouchingACrateDisablesItsColliderAndFlyingIntoTheEndWins()
     {
         Game.Level("1-1");
         GameObject crate = Spawn("Crate");
         Hit("Dragon", crate);
         Assert.False(crate.GetComponent<BoxCollider2D>().enabled);
-        GameObject end = Spawn("End");
-        Hit("Dragon", end);
-        Assert.Null(Game.Find("world_menu"));
         Hit("Dragon", Game.Find("Ground"));
-        Hit("Dragon", end);
+        Assert.True(Game.State(Game.Find("Dragon"), "DragonWalk"));
+        Game.Tap();
+        Hit("Dragon", Spawn("End"));
         Assert.NotNull(Game.Find("world_menu"));
     }
 

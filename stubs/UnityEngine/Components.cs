@@ -26,7 +26,7 @@ namespace UnityEngine
             if (clip) played.Add(clip.name);
         }
 
-        public void PlayOneShot(AudioClip clip, float volumeScale)
+        public void PlayOneShot(AudioClip clip, float volumeScale = 1)
         {
             if (clip) played.Add(clip.name);
         }

@@ -52,7 +52,7 @@ namespace TMPro.Examples
             int counter = 0;
             int visibleCount = 0;
 
-            while (visibleCount < textToDisplay.Length)
+            while (visibleCount < totalVisibleCharacters)
             {
                 // Cycles 0 to totalVisibleCharacters, then wraps. With 10 visible characters,
                 // counters 0 to 10 give 0 to 10 and 11 gives 0.
