@@ -137,11 +137,10 @@ public class ShamanBoss : EnemyClass
         {
             // Above 5 hp the ghosts are the "HulaGhost" prefab, at 5 or less
             // "GhostTribalStraight".
-            object powerupPrefab = Resources.Load(hp > 5 ? "HulaGhost" : "GhostTribalStraight");
-            var powerupInstance = Instantiate(powerupPrefab as GameObject);
+            var ghost = Instantiate(Resources.Load(hp > 5 ? "HulaGhost" : "GhostTribalStraight") as GameObject);
             // Ghosts appear at 30% of the world width to the right of centre, at a random height
             // between 75% of the half-height below centre and 40% above.
-            powerupInstance.transform.position = new Vector2(widthOfScreen * 0.3f
+            ghost.transform.position = new Vector2(widthOfScreen * 0.3f
                     , Random.Range(heightOfScreen * 0.75f * -1, heightOfScreen * 0.4f));
         }
     }
@@ -152,8 +151,7 @@ public class ShamanBoss : EnemyClass
             return;
 
         //one goblin
-        object goblinPrefab = Resources.Load("Goblin");
-        var goblin = Instantiate(goblinPrefab as GameObject);
+        var goblin = Instantiate(Resources.Load("Goblin") as GameObject);
         // The goblin starts low, at 65% of the half-height below centre, and the tucan starts as
         // high above it at the full world width to the right.
         goblin.transform.position = new Vector2(widthOfScreen * 0.3f
@@ -164,8 +162,7 @@ public class ShamanBoss : EnemyClass
         
 
         //one tucan
-        object tucanPrefab = Resources.Load("Tucan");
-        var tucan = Instantiate(tucanPrefab as GameObject);
+        var tucan = Instantiate(Resources.Load("Tucan") as GameObject);
         tucan.transform.position = new Vector2(widthOfScreen
                     , heightOfScreen * 0.65f);
     }

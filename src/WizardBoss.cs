@@ -122,36 +122,33 @@ public class WizardBoss : EnemyClass
 
         // Each spear gets its own force pair so the spears in a volley spread out; isEnemyShot
         // marks it as hostile and turning off isTrigger makes it collide physically.
-        object powerupPrefab = Resources.Load("WizardIceSpear");
-        var powerupInstance = Instantiate(powerupPrefab as GameObject);
-        powerupInstance.transform.position = new Vector2(widthOfScreen * 0.3f
+        var spear = Instantiate(Resources.Load("WizardIceSpear") as GameObject);
+        spear.transform.position = new Vector2(widthOfScreen * 0.3f
                 , Random.Range(heightOfScreen * 0.75f * -1, heightOfScreen * 0.4f));
-        powerupInstance.GetComponent<IceSpearScript>().leftForce = 500;
-        powerupInstance.GetComponent<IceSpearScript>().upForce = 400;
-        powerupInstance.GetComponent<ShotScript>().isEnemyShot = true;
-        powerupInstance.GetComponent<BoxCollider2D>().isTrigger = false;
+        spear.GetComponent<IceSpearScript>().leftForce = 500;
+        spear.GetComponent<IceSpearScript>().upForce = 400;
+        spear.GetComponent<ShotScript>().isEnemyShot = true;
+        spear.GetComponent<BoxCollider2D>().isTrigger = false;
 
 
-        object powerupPrefab2 = Resources.Load("WizardIceSpear");
-        var powerupInstance2 = Instantiate(powerupPrefab2 as GameObject);
-        powerupInstance2.transform.position = new Vector2(widthOfScreen * 0.3f
+        var secondSpear = Instantiate(Resources.Load("WizardIceSpear") as GameObject);
+        secondSpear.transform.position = new Vector2(widthOfScreen * 0.3f
                 , Random.Range(heightOfScreen * 0.75f * -1, heightOfScreen * 0.4f));
-        powerupInstance2.GetComponent<IceSpearScript>().leftForce = 350;
-        powerupInstance2.GetComponent<IceSpearScript>().upForce = 455;
-        powerupInstance2.GetComponent<ShotScript>().isEnemyShot = true;
-        powerupInstance2.GetComponent<BoxCollider2D>().isTrigger = false;
+        secondSpear.GetComponent<IceSpearScript>().leftForce = 350;
+        secondSpear.GetComponent<IceSpearScript>().upForce = 455;
+        secondSpear.GetComponent<ShotScript>().isEnemyShot = true;
+        secondSpear.GetComponent<BoxCollider2D>().isTrigger = false;
 
         // Below 12 hp a third, flatter and faster spear is added to every volley.
         if (hp < 12)
         {
-            object powerupPrefab3 = Resources.Load("WizardIceSpear");
-            var powerupInstance3 = Instantiate(powerupPrefab3 as GameObject);
-            powerupInstance3.transform.position = new Vector2(widthOfScreen * 0.3f
+            var thirdSpear = Instantiate(Resources.Load("WizardIceSpear") as GameObject);
+            thirdSpear.transform.position = new Vector2(widthOfScreen * 0.3f
                     , Random.Range(heightOfScreen * 0.75f * -1, heightOfScreen * 0.4f));
-            powerupInstance3.GetComponent<IceSpearScript>().leftForce = 700;
-            powerupInstance3.GetComponent<IceSpearScript>().upForce = 375;
-            powerupInstance3.GetComponent<ShotScript>().isEnemyShot = true;
-            powerupInstance3.GetComponent<BoxCollider2D>().isTrigger = false;
+            thirdSpear.GetComponent<IceSpearScript>().leftForce = 700;
+            thirdSpear.GetComponent<IceSpearScript>().upForce = 375;
+            thirdSpear.GetComponent<ShotScript>().isEnemyShot = true;
+            thirdSpear.GetComponent<BoxCollider2D>().isTrigger = false;
         }
     }
 
