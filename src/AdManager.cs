@@ -24,7 +24,7 @@ public class AdManager : MonoBehaviour
 
       //Then destroy this. This enforces our singleton pattern, meaning there can only ever be one instance of an AdManager.
       Destroy(gameObject);
-    string appId = "ADMOB_ANDROID_APP_ID_PLACEHOLDER";
+    string appId = Constants.ADMOB_ANDROID_ID;
 
     // Initialize the Google Mobile Ads SDK.
     MobileAds.Initialize(appId);

@@ -462,7 +462,7 @@ public class GameControl : MonoBehaviour
             PlayerPrefs.SetInt(Constants.LEVEL_SCORE + levelNumber, score);
         }
         PlayerPrefs.Save();
-        Fabric.Answers.Answers.LogLevelEnd(levelNumber, (double)starsEarned, won);
+        Fabric.Answers.Answers.LogLevelEnd(levelNumber, starsEarned, won);
     }
 
     public void setAudioSourceLevel(float volume)
